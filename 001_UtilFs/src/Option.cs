@@ -1,0 +1,19 @@
+using System;
+
+using Microsoft.FSharp.Core;
+
+namespace UtilFs
+{
+    public static partial class Option
+    {
+        public static MaybeBuilder maybe { get; } = new MaybeBuilder();
+
+        /// <summary>
+        /// Any exception thrown by f is swallowed and reported as None, so the cause is lost.
+        /// </summary>
+        public static FSharpOption<T> attempt<T>(FSharpFunc<Unit, T> f)
+        {
+            try { return FSharpOption<T>.Some(f.Invoke(null)); } catch (Exception) { return null; }
+        }
+    }
+}
