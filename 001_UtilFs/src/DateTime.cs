@@ -22,7 +22,7 @@ namespace UtilFs
 
         [SpecialName]
         public static FSharpFunc<string, FSharpOption<System.DateTime>> tryParse(string fmt) => 
-            FSharpFunc<string, FSharpOption<System.DateTime>>.op_Implicit(s => tryParseDateTime(fmt, s));
+            FSharpFunc<string, FSharpOption<System.DateTime>>.FromConverter(s => tryParseDateTime(fmt, s));
 
         /// <summary>
         /// DayOfWeek counts Sunday as 0, so a Sunday maps to itself; Wednesday 2024-01-10 gives

@@ -11,6 +11,7 @@ namespace UtilFs
         /// that are greater than or equal to a minimum value and less than or equal
         /// to a maximum value.
         [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
         public struct ClosedInterval : IEquatable<ClosedInterval>, IStructuralEquatable, IComparable<ClosedInterval>, IComparable, IStructuralComparable
         {
             /// <summary>
@@ -25,8 +26,10 @@ namespace UtilFs
                 maximum = max;
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 0)]
             public int min => minimum;
 
+            [CompilationMapping(SourceConstructFlags.Field, 1)]
             public int max => maximum;
 
             public bool IsEmpty => maximum < minimum;
@@ -121,6 +124,26 @@ namespace UtilFs
         {
             /// A value representing an empty `ClosedInterval`.
             public static ClosedInterval empty { get; } = new ClosedInterval(int.MaxValue, int.MinValue);
+
+            public static ClosedInterval make(int min, int max)
+            {
+                if (min > max)
+                {
+                    throw new ArgumentException("min must not be greater than max");
+                }
+
+                return new ClosedInterval(min, max);
+            }
+
+            public static FSharpValueOption<ClosedInterval> tryMake(int min, int max)
+            {
+                if (min > max)
+                {
+                    return FSharpValueOption<ClosedInterval>.ValueNone;
+                }
+
+                return FSharpValueOption<ClosedInterval>.NewValueSome(new ClosedInterval(min, max));
+            }
 
             /// <summary>
             /// Returns empty whenever tryMake gives no value, so callers never get a ValueNone.

@@ -50,42 +50,44 @@ namespace UtilFs
         /// success is false.
         /// </summary>
         public static FSharpFunc<string, FSharpOption<T>> tryParseWith<T>(FSharpFunc<string, Tuple<bool, T>> tryParseFunc) => 
-            FSharpFunc<string, FSharpOption<T>>.op_Implicit((string x) => {
+            FSharpFunc<string, FSharpOption<T>>.FromConverter((string x) => {
             Tuple<bool, T> Item = tryParseFunc.Invoke(x);
             return General.ofTryResult(Item.Item1, Item.Item2);
         });
+
+        public static FSharpOption<T> ofTryResult<T>(bool success, T value) => success ? FSharpOption<T>.Some(value) : null;
 
         /// <summary>
         /// Uses the current culture's number rules; "12" gives Some 12, "abc" or out-of-range text
         /// gives None.
         /// </summary>
         public static FSharpFunc<string, FSharpOption<int>> tryParseInt { get; } = 
-            tryParseWith(FSharpFunc<string, Tuple<bool, int>>.op_Implicit((str) => { int res; return new Tuple<bool, int>(int.TryParse(str, out res), res); }));
+            tryParseWith(FSharpFunc<string, Tuple<bool, int>>.FromConverter((str) => { int res; return new Tuple<bool, int>(int.TryParse(str, out res), res); }));
 
         public static FSharpFunc<string, FSharpOption<int>> tryParseInt32 { get; } = tryParseInt;
 
         public static FSharpFunc<string, FSharpOption<long>> tryParseInt64 { get; } =
-            tryParseWith(FSharpFunc<string, Tuple<bool, long>>.op_Implicit((str) => { long res; return new Tuple<bool, long>(long.TryParse(str, out res), res); }));
+            tryParseWith(FSharpFunc<string, Tuple<bool, long>>.FromConverter((str) => { long res; return new Tuple<bool, long>(long.TryParse(str, out res), res); }));
 
         public static FSharpFunc<string, FSharpOption<uint>> tryParseUInt { get; } =
-            tryParseWith(FSharpFunc<string, Tuple<bool, uint>>.op_Implicit((str) => { uint res; return new Tuple<bool, uint>(uint.TryParse(str, out res), res); }));
+            tryParseWith(FSharpFunc<string, Tuple<bool, uint>>.FromConverter((str) => { uint res; return new Tuple<bool, uint>(uint.TryParse(str, out res), res); }));
 
         /// <summary>
         /// Parsing follows the current culture, so the decimal separator accepted depends on the
         /// thread's culture.
         /// </summary>
         public static FSharpFunc<string, FSharpOption<double>> tryParseFloat { get; } =
-            tryParseWith(FSharpFunc<string, Tuple<bool, double>>.op_Implicit((str) => { double res; return new Tuple<bool, double>(double.TryParse(str, out res), res); }));
+            tryParseWith(FSharpFunc<string, Tuple<bool, double>>.FromConverter((str) => { double res; return new Tuple<bool, double>(double.TryParse(str, out res), res); }));
 
         /// <summary>
         /// Accepts only "True" or "False", ignoring case and surrounding white space; "1" or "yes"
         /// give None.
         /// </summary>
         public static FSharpFunc<string, FSharpOption<bool>> tryParseBool { get; } =
-            tryParseWith(FSharpFunc<string, Tuple<bool, bool>>.op_Implicit((str) => { bool res; return new Tuple<bool, bool>(bool.TryParse(str, out res), res); }));
+            tryParseWith(FSharpFunc<string, Tuple<bool, bool>>.FromConverter((str) => { bool res; return new Tuple<bool, bool>(bool.TryParse(str, out res), res); }));
 
         public static FSharpFunc<string, FSharpOption<Guid>> tryParseGuid { get; } =
-            tryParseWith(FSharpFunc<string, Tuple<bool, Guid>>.op_Implicit((str) => { Guid res; return new Tuple<bool, Guid>(Guid.TryParse(str, out res), res); }));
+            tryParseWith(FSharpFunc<string, Tuple<bool, Guid>>.FromConverter((str) => { Guid res; return new Tuple<bool, Guid>(Guid.TryParse(str, out res), res); }));
 
         /// <summary>
         /// These defaults are the same function instances as the parsers above, so swapping one

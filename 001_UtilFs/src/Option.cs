@@ -15,5 +15,18 @@ namespace UtilFs
         {
             try { return FSharpOption<T>.Some(f.Invoke(null)); } catch (Exception) { return null; }
         }
+
+        [Serializable]
+        [CompilationMapping(SourceConstructFlags.ObjectType)]
+        public class MaybeBuilder
+        {
+            public FSharpOption<TResult> Bind<T, TResult>(FSharpOption<T> m, FSharpFunc<T, FSharpOption<TResult>> f) => m == null ? null : f.Invoke(m.Value);
+
+            public FSharpOption<T> Return<T>(T x) => FSharpOption<T>.Some(x);
+
+            public FSharpOption<T> ReturnFrom<T>(FSharpOption<T> m) => m;
+
+            public FSharpOption<T> Zero<T>() => null;
+        }
     }
 }

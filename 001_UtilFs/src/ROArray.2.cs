@@ -13,7 +13,7 @@ namespace UtilFs
         /// </summary>
         public static ROArray<TResult> map<T, TResult>(FSharpFunc<T, TResult> f, ROArray<T> c)
         {
-            T[] array = c._Array;
+            T[] array = c.raw;
             // An ROArray with no underlying array is rejected rather than treated as empty.
             if (array == null)
                 throw new ArgumentNullException(nameof(array));

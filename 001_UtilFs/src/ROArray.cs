@@ -9,6 +9,7 @@ namespace UtilFs
     /// the wrapped array is shared, never copied.
     /// </summary>
     [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
     public struct ROArray<T> : IEquatable<ROArray<T>>, IStructuralEquatable, IComparable<ROArray<T>>, IComparable, IStructuralComparable
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -18,11 +19,12 @@ namespace UtilFs
         /// The caller hands over the array; later writes to it through another reference show up in
         /// this value.
         /// </summary>
-        internal ROArray(T[] raw)
+        public ROArray(T[] raw)
         {
             items = raw;
         }
 
+        [CompilationMapping(SourceConstructFlags.Field, 0)]
         internal T[] raw => items;
 
         public override string ToString()

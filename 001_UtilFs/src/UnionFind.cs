@@ -28,6 +28,13 @@ namespace UtilFs
         internal int size;
         internal int[] storage;
 
+        public UnionFind(int size)
+        {
+            this.size = size;
+            this.storage = new int[size];
+            Array.Fill(this.storage, -1);
+        }
+
         /// <summary>Find the root element in the tree that contains the given node and compress the link of the node on the way</summary>
         public int Find(int n)
         {
