@@ -24,6 +24,13 @@ namespace Primavera
             internal Dictionary<TKey, int> dictionary;
             internal int counter;
 
+            public AutoIncrementDictionary(int firstValue)
+            {
+                this.firstValue = firstValue;
+                this.counter = firstValue;
+                this.dictionary = new Dictionary<TKey, int>();
+            }
+
             public int GetOrIncrement(TKey key)
             {
                 // A hit returns the stored number and leaves the counter untouched, so duplicate

@@ -456,11 +456,11 @@ namespace Primavera
             public override ProjectInfo Invoke(ProjectInfo info)
             {
                 int num = info.xerId;
-                string text = info.projId;
-                string text2 = info.projName;
+                string text = info.path;
+                string text2 = info.projId;
                 string @default = "";
                 int key = info.xerId;
-                return new ProjectInfo(num, text, text2, UtilFs.ValueOption.getOrElse<string>(@default, UtilFs.General.tryFind<int, string>((IDictionary<int, string>)this.projectXerIdToName, key)), info.isActivityIdBased, info.dataDate, info.startDate, info.endDate, info.weekStart);
+                return new ProjectInfo(num, text, text2, UtilFs.ValueOption.getOrElse<string>(@default, UtilFs.General.TryGetValue<int, string>((IDictionary<int, string>)this.projectXerIdToName, key)), info.isActivityIdBased, info.dataDate, info.startDate, info.endDate, info.weekStart);
             }
         }
 
@@ -2384,14 +2384,14 @@ namespace Primavera
             {
                 FSharpValueOption<int> result;
                 // A blank entry means the id is absent and gives ValueNone. Only a non-empty entry
-                // is passed on to parseId.
+                // is passed on to parseInt.
                 if (entry.IsEmpty)
                 {
                     result = FSharpValueOption<int>.ValueNone;
                 }
                 else
                 {
-                    result = FSharpValueOption<int>.NewValueSome(XerParser.parseId(entry));
+                    result = FSharpValueOption<int>.NewValueSome(XerParser.parseInt(entry));
                 }
                 return result;
             }
