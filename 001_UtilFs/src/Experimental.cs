@@ -142,7 +142,7 @@ namespace UtilFs
                     return FSharpValueOption<ClosedInterval>.ValueNone;
                 }
 
-                return FSharpValueOption<ClosedInterval>.NewValueSome(new ClosedInterval(min, max));
+                return FSharpValueOption<ClosedInterval>.NewValueSome(make(min, max));
             }
 
             /// <summary>
