@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Microsoft.FSharp.Core;
@@ -108,6 +109,18 @@ namespace Tests
             Assert.Equal((Some(At(1, 12, 8)), Some(new DateTime(2026, 1, 12, 16, 30, 0)), Some(At(1, 13, 8)), Some(new DateTime(2026, 1, 13, 16, 30, 0)), Some(1440)),
                 (excavate.EarlyStart, excavate.EarlyFinish, excavate.LateStart, excavate.LateFinish, excavate.TotalFloat));
             Assert.True(activities[0].EarlyStart.IsNone && activities[0].TotalFloat.IsNone);
+
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var commaDecimal = Parse(Info("ALPHA", SampleWith("16:30\t24\r", "16:30\t24.5\r")), calculatedFields: true).Schedule.Activities[1];
+                Assert.Equal((990, Some(1470)), (commaDecimal.RemainingDuration, commaDecimal.TotalFloat));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

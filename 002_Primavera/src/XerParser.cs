@@ -2425,10 +2425,9 @@ namespace Primavera
 
         internal static double parseDouble(ReadOnlySpan<char> entry)
         {
-            // Float together with AllowThousands accepts values such as "1,234.5". A null provider
-            // means the current culture decides which characters are the decimal and group
-            // separators.
-            return double.Parse(entry, NumberStyles.Float | NumberStyles.AllowThousands, null);
+            // Float together with AllowThousands accepts values such as "1,234.5". The invariant
+            // culture reads the file's numbers the same on every machine, whatever its locale.
+            return double.Parse(entry, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
         }
 
         internal static FSharpValueOption<double> parseOptionalDouble(ReadOnlySpan<char> entry)
@@ -2444,7 +2443,7 @@ namespace Primavera
                 }
                 else
                 {
-                    result = FSharpValueOption<double>.NewValueSome(double.Parse(entry, NumberStyles.Float | NumberStyles.AllowThousands, null));
+                    result = FSharpValueOption<double>.NewValueSome(double.Parse(entry, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture));
                 }
                 return result;
             }
