@@ -439,12 +439,12 @@ namespace Primavera
         }
 
         [Serializable]
-        internal sealed class projectInfosErrPromise75 : FSharpFunc<ProjectInfo, ProjectInfo>
+        internal sealed class fillProjectName : FSharpFunc<ProjectInfo, ProjectInfo>
         {
             public Dictionary<int, string> projectXerIdToName;
 
             [DebuggerNonUserCode]
-            internal projectInfosErrPromise75(Dictionary<int, string> projectXerIdToName)
+            internal fillProjectName(Dictionary<int, string> projectXerIdToName)
             {
                 this.projectXerIdToName = projectXerIdToName;
             }
@@ -465,10 +465,10 @@ namespace Primavera
         }
 
         [Serializable]
-        internal sealed class projectInfosErrPromise100 : FSharpFunc<KeyValuePair<string, int>, Unit>
+        internal sealed class failOnMissingProjectField : FSharpFunc<KeyValuePair<string, int>, Unit>
         {
             [DebuggerNonUserCode]
-            internal projectInfosErrPromise100()
+            internal failOnMissingProjectField()
             {
             }
 
@@ -481,10 +481,10 @@ namespace Primavera
         }
 
         [Serializable]
-        internal sealed class projectInfosErrPromise98 : FSharpFunc<KeyValuePair<string, int>, bool>
+        internal sealed class isMissingProjectField : FSharpFunc<KeyValuePair<string, int>, bool>
         {
             [DebuggerNonUserCode]
-            internal projectInfosErrPromise98()
+            internal isMissingProjectField()
             {
             }
 
@@ -981,32 +981,32 @@ namespace Primavera
         }
 
         [Serializable]
-        internal sealed class schedulePromise123 : FSharpFunc<CalendarException, DateTime>
+        internal sealed class byExceptionDay : FSharpFunc<CalendarException, DateTime>
         {
             [DebuggerNonUserCode]
-            internal schedulePromise123()
+            internal byExceptionDay()
             {
             }
 
-            public override DateTime Invoke(CalendarException exn)
+            public override DateTime Invoke(CalendarException calendarException)
             {
                 // Gives the key that calendar exceptions are selected or ordered by.
-                return exn.ExceptionDay;
+                return calendarException.ExceptionDay;
             }
         }
 
         [Serializable]
-        internal sealed class schedulePromise136 : FSharpFunc<WorkShift[], bool>
+        internal sealed class isMissingWeekDay : FSharpFunc<WorkShift[], bool>
         {
             [DebuggerNonUserCode]
-            internal schedulePromise136()
+            internal isMissingWeekDay()
             {
             }
 
-            public override bool Invoke(WorkShift[] value)
+            public override bool Invoke(WorkShift[] shifts)
             {
                 // A null shift array marks a day that has no shifts defined.
-                return value == null;
+                return shifts == null;
             }
         }
 
@@ -2191,10 +2191,10 @@ namespace Primavera
         }
 
         [Serializable]
-        internal sealed class schedulePromise142 : FSharpFunc<KeyValuePair<string, int>, bool>
+        internal sealed class isMissingCalendarField : FSharpFunc<KeyValuePair<string, int>, bool>
         {
             [DebuggerNonUserCode]
-            internal schedulePromise142()
+            internal isMissingCalendarField()
             {
             }
 
@@ -2206,12 +2206,12 @@ namespace Primavera
         }
 
         [Serializable]
-        internal sealed class schedulePromise155 : FSharpFunc<int, int>
+        internal sealed class toCalendarId : FSharpFunc<int, int>
         {
             public Helpers.AutoIncrementDictionary<int> calendarXerIdToId;
 
             [DebuggerNonUserCode]
-            internal schedulePromise155(Helpers.AutoIncrementDictionary<int> calendarXerIdToId)
+            internal toCalendarId(Helpers.AutoIncrementDictionary<int> calendarXerIdToId)
             {
                 this.calendarXerIdToId = calendarXerIdToId;
             }
@@ -2225,10 +2225,10 @@ namespace Primavera
         }
 
         [Serializable]
-        internal sealed class schedulePromise166 : FSharpFunc<KeyValuePair<string, int>, bool>
+        internal sealed class isMissingScheduleOptionsField : FSharpFunc<KeyValuePair<string, int>, bool>
         {
             [DebuggerNonUserCode]
-            internal schedulePromise166()
+            internal isMissingScheduleOptionsField()
             {
             }
 
@@ -2239,10 +2239,10 @@ namespace Primavera
         }
 
         [Serializable]
-        internal sealed class schedulePromise234 : FSharpFunc<KeyValuePair<string, int>, bool>
+        internal sealed class isMissingWbsField : FSharpFunc<KeyValuePair<string, int>, bool>
         {
             [DebuggerNonUserCode]
-            internal schedulePromise234()
+            internal isMissingWbsField()
             {
             }
 
@@ -2253,10 +2253,10 @@ namespace Primavera
         }
 
         [Serializable]
-        internal sealed class schedulePromise257 : FSharpFunc<double, int>
+        internal sealed class durationHoursToMinutes : FSharpFunc<double, int>
         {
             [DebuggerNonUserCode]
-            internal schedulePromise257()
+            internal durationHoursToMinutes()
             {
             }
 
@@ -2269,25 +2269,25 @@ namespace Primavera
         }
 
         [Serializable]
-        internal sealed class schedulePromise285 : FSharpFunc<double, int>
+        internal sealed class floatHoursToMinutes : FSharpFunc<double, int>
         {
             [DebuggerNonUserCode]
-            internal schedulePromise285()
+            internal floatHoursToMinutes()
             {
             }
 
             public override int Invoke(double hrs)
             {
-                // Truncates to whole minutes, the same conversion as schedulePromise257.
+                // Truncates to whole minutes, the same conversion as durationHoursToMinutes.
                 return (int)(60.0 * hrs);
             }
         }
 
         [Serializable]
-        internal sealed class schedulePromise272 : FSharpFunc<KeyValuePair<string, int>, bool>
+        internal sealed class isMissingTaskField : FSharpFunc<KeyValuePair<string, int>, bool>
         {
             [DebuggerNonUserCode]
-            internal schedulePromise272()
+            internal isMissingTaskField()
             {
             }
 
@@ -2298,46 +2298,46 @@ namespace Primavera
         }
 
         [Serializable]
-        internal sealed class schedulePromise293 : FSharpFunc<double, int>
+        internal sealed class lagHoursToMinutes : FSharpFunc<double, int>
         {
             [DebuggerNonUserCode]
-            internal schedulePromise293()
+            internal lagHoursToMinutes()
             {
             }
 
             public override int Invoke(double hrs)
             {
-                // Truncates to whole minutes, the same conversion as schedulePromise257.
+                // Truncates to whole minutes, the same conversion as durationHoursToMinutes.
                 return (int)(60.0 * hrs);
             }
         }
 
         [Serializable]
-        internal sealed class schedulePromise308 : FSharpFunc<int, Unit>
+        internal sealed class addBaseCalendarId : FSharpFunc<int, Unit>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public List<int> baseCalendarIds;
 
             [DebuggerNonUserCode]
-            internal schedulePromise308(List<int> baseCalendarIds)
+            internal addBaseCalendarId(List<int> baseCalendarIds)
             {
                 this.baseCalendarIds = baseCalendarIds;
             }
 
-            public override Unit Invoke(int arg00)
+            public override Unit Invoke(int baseCalendarId)
             {
                 // Records the id as a base calendar. The list keeps the order of arrival and does
                 // not remove duplicates.
-                this.baseCalendarIds.Add(arg00);
+                this.baseCalendarIds.Add(baseCalendarId);
                 return null;
             }
         }
 
         [Serializable]
-        internal sealed class schedulePromise320 : FSharpFunc<KeyValuePair<string, int>, bool>
+        internal sealed class isMissingTaskPredField : FSharpFunc<KeyValuePair<string, int>, bool>
         {
             [DebuggerNonUserCode]
-            internal schedulePromise320()
+            internal isMissingTaskPredField()
             {
             }
 
@@ -2348,10 +2348,10 @@ namespace Primavera
         }
 
         [Serializable]
-        internal sealed class schedulePromise394 : FSharpFunc<WbsNode, int>
+        internal sealed class byWbsNodeId : FSharpFunc<WbsNode, int>
         {
             [DebuggerNonUserCode]
-            internal schedulePromise394()
+            internal byWbsNodeId()
             {
             }
 

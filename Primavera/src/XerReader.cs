@@ -102,7 +102,7 @@ namespace Primavera
             }
 
             var (projectFields, projectRows) = readTable(tables, "PROJECT", "proj_id", "proj_short_name", "task_code_prefix_flag", "last_recalc_date", "plan_start_date", "scd_end_date");
-            SeqModule.Iterate(new projectInfosErrPromise100(), SeqModule.Filter(new projectInfosErrPromise98(), projectFields));
+            SeqModule.Iterate(new failOnMissingProjectField(), SeqModule.Filter(new isMissingProjectField(), projectFields));
             var infos = new List<ProjectInfo>();
             foreach (string row in projectRows)
             {
@@ -124,7 +124,7 @@ namespace Primavera
                     projectXerIdToName[parseInt(field("proj_id"))] = parseString(field("wbs_name"));
                 }
             }
-            return ArrayModule.Map(new projectInfosErrPromise75(projectXerIdToName), infos.ToArray());
+            return ArrayModule.Map(new fillProjectName(projectXerIdToName), infos.ToArray());
         }
 
         internal static Schedule parseScheduleInternal(RunningStatistics running, Options options, ProjectInfo info)
@@ -143,7 +143,7 @@ namespace Primavera
             var lagCalendarMode = LagCalendarMode.PredActivity;
             var progressedSchedulingMode = ProgressedSchedulingMode.RetainedLogic;
             var (optionFields, optionRows) = readTable(tables, "SCHEDOPTIONS", "proj_id", "sched_lag_early_start_flag", "sched_retained_logic", "sched_progress_override", "sched_calendar_on_relationship_lag");
-            failOnMissingField(new schedulePromise166(), "SCHEDOPTIONS", optionFields);
+            failOnMissingField(new isMissingScheduleOptionsField(), "SCHEDOPTIONS", optionFields);
             foreach (string row in optionRows)
             {
                 int[] offsets = getEntryOffsets(row);
@@ -175,7 +175,7 @@ namespace Primavera
             if (!options.CalendarMode.IsNoCalendarData)
             {
                 var (calendarFields, calendarRows) = readTable(tables, "CALENDAR", "clndr_id", "clndr_name", "proj_id", "base_clndr_id", "clndr_type", "day_hr_cnt", "week_hr_cnt", "month_hr_cnt", "year_hr_cnt", "clndr_data");
-                failOnMissingField(new schedulePromise142(), "CALENDAR", calendarFields);
+                failOnMissingField(new isMissingCalendarField(), "CALENDAR", calendarFields);
                 var projectRows = new List<string>();
                 foreach (string row in calendarRows)
                 {
@@ -201,8 +201,8 @@ namespace Primavera
                         case "CA_Rsrc": calendarType = CalendarType.Resource; break;
                         default: throw new Exception("unknown clndr_type " + parseString(field("clndr_type")));
                     }
-                    FSharpValueOption<int> baseCalendarId = ValueOption.Map(new schedulePromise155(calendarXerIdToId), parseOptionalId(field("base_clndr_id")));
-                    UtilFs.ValueOption.ifIsSome(new schedulePromise308(baseCalendarIds), baseCalendarId);
+                    FSharpValueOption<int> baseCalendarId = ValueOption.Map(new toCalendarId(calendarXerIdToId), parseOptionalId(field("base_clndr_id")));
+                    UtilFs.ValueOption.ifIsSome(new addBaseCalendarId(baseCalendarIds), baseCalendarId);
                     var conversionFactors = new TimeConversionFactors(UtilFs.ValueOption.getOrElse(double.NaN, parseOptionalDouble(field("day_hr_cnt"))), UtilFs.ValueOption.getOrElse(double.NaN, parseOptionalDouble(field("week_hr_cnt"))),
                         UtilFs.ValueOption.getOrElse(double.NaN, parseOptionalDouble(field("month_hr_cnt"))), UtilFs.ValueOption.getOrElse(double.NaN, parseOptionalDouble(field("year_hr_cnt"))));
                     var (weekDays, exceptions) = (new WorkShift[0][], new CalendarException[0]);
@@ -224,7 +224,7 @@ namespace Primavera
             var wbsXerIdToId = new Helpers.AutoIncrementDictionary<int>(0);
             var wbsNodes = new List<WbsNode>();
             var (wbsFields, wbsRows) = readTable(tables, "PROJWBS", "wbs_id", "proj_id", "parent_wbs_id", "proj_node_flag", "wbs_short_name", "wbs_name");
-            failOnMissingField(new schedulePromise234(), "PROJWBS", wbsFields);
+            failOnMissingField(new isMissingWbsField(), "PROJWBS", wbsFields);
             foreach (string row in wbsRows)
             {
                 int[] offsets = getEntryOffsets(row);
@@ -240,7 +240,7 @@ namespace Primavera
                 wbsNodes.Add(new WbsNode(id, xerId, parentId, parseString(field("wbs_short_name")), parseString(field("wbs_name"))));
             }
             WbsNode[] sortedWbsNodes = wbsNodes.ToArray();
-            ArrayModule.SortInPlaceBy(new schedulePromise394(), sortedWbsNodes);
+            ArrayModule.SortInPlaceBy(new byWbsNodeId(), sortedWbsNodes);
 
             var activityXerIdToId = new Helpers.AutoIncrementDictionary<int>(0);
             var activities = new List<Activity>();
@@ -250,8 +250,8 @@ namespace Primavera
             var (taskFields, taskRows) = readTable(tables, "TASK", ArrayModule.Append(new[] { "task_id", "proj_id", "wbs_id", "clndr_id", "task_code", "task_name", "task_type", "complete_pct_type",
                 "target_drtn_hr_cnt", "remain_drtn_hr_cnt", "act_start_date", "act_end_date", "cstr_type", "cstr_date", "cstr_type2", "cstr_date2",
                 "expect_end_date", "suspend_date", "external_early_start_date", "external_late_end_date" }, calculatedFieldNames));
-            failOnMissingField(new schedulePromise272(), "TASK", taskFields);
-            var durationToMinutes = new schedulePromise257();
+            failOnMissingField(new isMissingTaskField(), "TASK", taskFields);
+            var durationToMinutes = new durationHoursToMinutes();
             foreach (string row in taskRows)
             {
                 int[] offsets = getEntryOffsets(row);
@@ -303,7 +303,7 @@ namespace Primavera
                 {
                     (earlyStart, earlyFinish, lateStart, lateFinish) = (parseOptionalDateTime(field("early_start_date")), parseOptionalDateTime(field("early_end_date")),
                         parseOptionalDateTime(field("late_start_date")), parseOptionalDateTime(field("late_end_date")));
-                    totalFloat = ValueOption.Map(new schedulePromise285(), parseOptionalDouble(field("total_float_hr_cnt")));
+                    totalFloat = ValueOption.Map(new floatHoursToMinutes(), parseOptionalDouble(field("total_float_hr_cnt")));
                 }
                 int xerId = parseInt(field("task_id"));
                 activities.Add(new Activity(activityXerIdToId.GetOrIncrement(xerId), xerId, parseString(field("task_code")), parseString(field("task_name")),
@@ -316,8 +316,8 @@ namespace Primavera
 
             var relationships = new List<Relationship>();
             var (linkFields, linkRows) = readTable(tables, "TASKPRED", "task_id", "pred_task_id", "pred_type", "lag_hr_cnt");
-            failOnMissingField(new schedulePromise320(), "TASKPRED", linkFields);
-            var lagToMinutes = new schedulePromise293();
+            failOnMissingField(new isMissingTaskPredField(), "TASKPRED", linkFields);
+            var lagToMinutes = new lagHoursToMinutes();
             foreach (string row in linkRows)
             {
                 int[] offsets = getEntryOffsets(row);
@@ -426,12 +426,12 @@ namespace Primavera
                 throw new FormatException("unbalanced calendar data");
             }
             WorkShift[][] days = ArrayModule.Map(FSharpFunc<List<WorkShift>, WorkShift[]>.FromConverter(day => day?.ToArray()), weekDays);
-            if (ArrayModule.Exists(new schedulePromise136(), days))
+            if (ArrayModule.Exists(new isMissingWeekDay(), days))
             {
                 throw new FormatException("a day of the week is missing from DaysOfWeek");
             }
             CalendarException[] calendarExceptions = ArrayModule.Map(FSharpFunc<ValueTuple<DateTime, List<WorkShift>>, CalendarException>.FromConverter(e => new CalendarException(e.Item1, e.Item2.ToArray())), exceptions.ToArray());
-            ArrayModule.SortInPlaceBy(new schedulePromise123(), calendarExceptions);
+            ArrayModule.SortInPlaceBy(new byExceptionDay(), calendarExceptions);
             return (days, calendarExceptions);
         }
     }
