@@ -35,14 +35,14 @@ namespace Primavera
             {
                 // A hit returns the stored number and leaves the counter untouched, so duplicate
                 // keys never consume a number.
-                FSharpValueOption<int> intoption = General.TryGetValue((IDictionary<TKey, int>) dictionary, key);
-                if (intoption.Tag != 0)
+                FSharpValueOption<int> intoption = General.TryGetValue(dictionary, key);
+                if (intoption.IsSome)
                     return intoption.Item;
-                int counter;
+                int value;
                 // Post-increment: the key receives the current counter and the field moves one
                 // past it, so the first new key gets the starting value.
-                dictionary[key] = counter = this.counter++;
-                return counter;
+                dictionary[key] = value = this.counter++;
+                return value;
             }
             /// <summary>
             /// Lookup only; an unknown key throws KeyNotFoundException instead of assigning a
@@ -56,7 +56,7 @@ namespace Primavera
 
             public FSharpValueOption<int> TryGet(TKey key)
             {
-                return General.TryGetValue((IDictionary<TKey, int>) dictionary, key);
+                return General.TryGetValue(dictionary, key);
             }
 
             public int Count => dictionary.Count;
@@ -88,12 +88,12 @@ namespace Primavera
 
             IEnumerator<KeyValuePair<TKey, int>> IEnumerable<KeyValuePair<TKey, int>>.GetEnumerator()
             {
-                return ((IEnumerable<KeyValuePair<TKey, int>>) this.dictionary).GetEnumerator();
+                return this.dictionary.GetEnumerator();
             }
 
             IEnumerator IEnumerable.GetEnumerator()
             {
-                return ((IEnumerable<KeyValuePair<TKey, int>>) this.dictionary).GetEnumerator();
+                return this.dictionary.GetEnumerator();
             }
         }
     }

@@ -178,19 +178,17 @@ namespace Primavera
                         int num2 = (!(obj is ParseProjectInfosError.Unknown)) ? 0 : 1;
                         if (num == num2)
                         {
-                            ParseProjectInfosError parseProjectInfosError;
-                            ParseProjectInfosError fileNotFound;
                             if (this is ParseProjectInfosError.FileNotFound)
                             {
-                                parseProjectInfosError = (ParseProjectInfosError.FileNotFound)this;
-                                fileNotFound = (ParseProjectInfosError.FileNotFound)obj;
-                                result = HashCompare.GenericEqualityERIntrinsic<FileNotFoundException>(((ParseProjectInfosError.FileNotFound)parseProjectInfosError).item, ((ParseProjectInfosError.FileNotFound)fileNotFound).item);
+                                ParseProjectInfosError.FileNotFound fileNotFound = (ParseProjectInfosError.FileNotFound)this;
+                                ParseProjectInfosError.FileNotFound fileNotFound2 = (ParseProjectInfosError.FileNotFound)obj;
+                                result = HashCompare.GenericEqualityERIntrinsic<FileNotFoundException>(fileNotFound.item, fileNotFound2.item);
                             }
                             else
                             {
-                                ParseProjectInfosError unknown = (ParseProjectInfosError.Unknown)this;
-                                ParseProjectInfosError unknown2 = (ParseProjectInfosError.Unknown)obj;
-                                result = HashCompare.GenericEqualityERIntrinsic<Exception>(((ParseProjectInfosError.Unknown)unknown).item, ((ParseProjectInfosError.Unknown)unknown2).item);
+                                ParseProjectInfosError.Unknown unknown = (ParseProjectInfosError.Unknown)this;
+                                ParseProjectInfosError.Unknown unknown2 = (ParseProjectInfosError.Unknown)obj;
+                                result = HashCompare.GenericEqualityERIntrinsic<Exception>(unknown.item, unknown2.item);
                             }
                         }
                         else
@@ -386,9 +384,7 @@ namespace Primavera
                         }
                         else
                         {
-                            ParseProjectInfosError parseProjectInfosError = this.Data0;
-                            ParseProjectInfosError parseProjectInfosError2 = ((ParseProjectInfosErrorException)ex).Data0;
-                            result = parseProjectInfosError.Equals(parseProjectInfosError2, comp);
+                            result = this.Data0.Equals(((ParseProjectInfosErrorException)ex).Data0, comp);
                         }
                     }
                     else
@@ -455,12 +451,7 @@ namespace Primavera
             /// </summary>
             public override ProjectInfo Invoke(ProjectInfo info)
             {
-                int num = info.xerId;
-                string text = info.path;
-                string text2 = info.projId;
-                string @default = "";
-                int key = info.xerId;
-                return new ProjectInfo(num, text, text2, UtilFs.ValueOption.getOrElse<string>(@default, UtilFs.General.TryGetValue<int, string>((IDictionary<int, string>)this.projectXerIdToName, key)), info.isActivityIdBased, info.dataDate, info.startDate, info.endDate, info.weekStart);
+                return new ProjectInfo(info.xerId, info.path, info.projId, UtilFs.ValueOption.getOrElse("", UtilFs.General.TryGetValue(this.projectXerIdToName, info.xerId)), info.isActivityIdBased, info.dataDate, info.startDate, info.endDate, info.weekStart);
             }
         }
 
@@ -654,7 +645,7 @@ namespace Primavera
                 int result;
                 if (this != null)
                 {
-                    if ((CalendarMode)obj != null)
+                    if (calendarMode != null)
                     {
                         int tag = this._tag;
                         int tag2 = calendarMode._tag;
@@ -672,7 +663,7 @@ namespace Primavera
                         result = 1;
                     }
                 }
-                else if ((CalendarMode)obj != null)
+                else if (calendarMode != null)
                 {
                     result = -1;
                 }
@@ -802,13 +793,11 @@ namespace Primavera
                 {
                     if (obj != null)
                     {
-                        IComparer genericComparer = LanguagePrimitives.GenericComparer;
                         bool flag = this.parseActivityCalculatedFields;
                         bool flag2 = obj.parseActivityCalculatedFields;
                         // false sorts before true. This field decides first, and calendarMode only
                         // breaks a tie.
-                        int value = flag ? ((!flag2) ? 1 : 0) : ((!flag2) ? 0 : -1);
-                        int num = value;
+                        int num = flag ? ((!flag2) ? 1 : 0) : ((!flag2) ? 0 : -1);
                         if (num < 0)
                         {
                             result = num;
@@ -819,10 +808,7 @@ namespace Primavera
                         }
                         else
                         {
-                            genericComparer = LanguagePrimitives.GenericComparer;
-                            CalendarMode calendarMode = this.calendarMode;
-                            CalendarMode calendarMode2 = obj.calendarMode;
-                            result = calendarMode.CompareTo(calendarMode2, genericComparer);
+                            result = this.calendarMode.CompareTo(obj.calendarMode, LanguagePrimitives.GenericComparer);
                         }
                     }
                     else
@@ -852,12 +838,11 @@ namespace Primavera
                 int result;
                 if (this != null)
                 {
-                    if ((Options)obj != null)
+                    if (options != null)
                     {
                         bool flag = this.parseActivityCalculatedFields;
                         bool flag2 = options.parseActivityCalculatedFields;
-                        int value = flag ? ((!flag2) ? 1 : 0) : ((!flag2) ? 0 : -1);
-                        int num = value;
+                        int num = flag ? ((!flag2) ? 1 : 0) : ((!flag2) ? 0 : -1);
                         if (num < 0)
                         {
                             result = num;
@@ -868,9 +853,7 @@ namespace Primavera
                         }
                         else
                         {
-                            CalendarMode calendarMode = this.calendarMode;
-                            CalendarMode calendarMode2 = options.calendarMode;
-                            result = calendarMode.CompareTo(calendarMode2, comp);
+                            result = this.calendarMode.CompareTo(options.calendarMode, comp);
                         }
                     }
                     else
@@ -878,7 +861,7 @@ namespace Primavera
                         result = 1;
                     }
                 }
-                else if ((Options)obj != null)
+                else if (options != null)
                 {
                     result = -1;
                 }
@@ -924,9 +907,7 @@ namespace Primavera
                     {
                         if (this.parseActivityCalculatedFields == options.parseActivityCalculatedFields)
                         {
-                            CalendarMode calendarMode = this.calendarMode;
-                            CalendarMode calendarMode2 = options.calendarMode;
-                            result = calendarMode.Equals(calendarMode2, comp);
+                            result = this.calendarMode.Equals(options.calendarMode, comp);
                         }
                         else
                         {
@@ -1108,28 +1089,24 @@ namespace Primavera
                 {
                     if (obj != null)
                     {
-                        IComparer genericComparer = LanguagePrimitives.GenericComparer;
                         int num = this.numResourceDependentActivities;
                         int num2 = obj.numResourceDependentActivities;
                         // Uses an explicit three-way compare instead of subtraction, so comparing
                         // extreme counts cannot overflow.
                         int num3 = (num >= num2) ? ((num <= num2) ? 0 : 1) : -1;
-                        int num4 = num3;
-                        if (num4 < 0)
+                        if (num3 < 0)
                         {
-                            result = num4;
+                            result = num3;
                         }
-                        else if (num4 > 0)
+                        else if (num3 > 0)
                         {
-                            result = num4;
+                            result = num3;
                         }
                         else
                         {
-                            genericComparer = LanguagePrimitives.GenericComparer;
                             num = this.numActivitiesWithExternalStartOrFinish;
                             num2 = obj.numActivitiesWithExternalStartOrFinish;
-                            int num5 = (num >= num2) ? ((num <= num2) ? 0 : 1) : -1;
-                            num3 = num5;
+                            num3 = (num >= num2) ? ((num <= num2) ? 0 : 1) : -1;
                             if (num3 < 0)
                             {
                                 result = num3;
@@ -1174,26 +1151,24 @@ namespace Primavera
                 int result;
                 if (this != null)
                 {
-                    if ((AdvancedScheduleFeatureStats)obj != null)
+                    if (advancedScheduleFeatureStats != null)
                     {
                         int num = this.numResourceDependentActivities;
                         int num2 = advancedScheduleFeatureStats.numResourceDependentActivities;
                         int num3 = (num >= num2) ? ((num <= num2) ? 0 : 1) : -1;
-                        int num4 = num3;
-                        if (num4 < 0)
+                        if (num3 < 0)
                         {
-                            result = num4;
+                            result = num3;
                         }
-                        else if (num4 > 0)
+                        else if (num3 > 0)
                         {
-                            result = num4;
+                            result = num3;
                         }
                         else
                         {
                             num = this.numActivitiesWithExternalStartOrFinish;
                             num2 = advancedScheduleFeatureStats.numActivitiesWithExternalStartOrFinish;
-                            int num5 = (num >= num2) ? ((num <= num2) ? 0 : 1) : -1;
-                            num3 = num5;
+                            num3 = (num >= num2) ? ((num <= num2) ? 0 : 1) : -1;
                             if (num3 < 0)
                             {
                                 result = num3;
@@ -1213,7 +1188,7 @@ namespace Primavera
                         result = 1;
                     }
                 }
-                else if ((AdvancedScheduleFeatureStats)obj != null)
+                else if (advancedScheduleFeatureStats != null)
                 {
                     result = -1;
                 }
@@ -1446,7 +1421,7 @@ namespace Primavera
 
             public override int GetHashCode()
             {
-                return this.GetHashCode((IEqualityComparer)LanguagePrimitives.GenericEqualityComparer);
+                return this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
             }
 
             public bool Equals(object obj, IEqualityComparer comp)
@@ -1459,9 +1434,7 @@ namespace Primavera
                     {
                         if (HashCompare.GenericEqualityWithComparerIntrinsic<Schedule>(comp, this.schedule, output.schedule))
                         {
-                            AdvancedScheduleFeatureStats advancedScheduleFeatureStats = this.advancedFeatureStats;
-                            AdvancedScheduleFeatureStats advancedScheduleFeatureStats2 = output.advancedFeatureStats;
-                            result = advancedScheduleFeatureStats.Equals(advancedScheduleFeatureStats2, comp);
+                            result = this.advancedFeatureStats.Equals(output.advancedFeatureStats, comp);
                         }
                         else
                         {
@@ -1860,24 +1833,24 @@ namespace Primavera
                             {
                                 if (this is ParseScheduleError.BadCalendarData)
                                 {
-                                    ParseScheduleError parseScheduleError = (ParseScheduleError.BadCalendarData)this;
-                                    ParseScheduleError parseScheduleError2 = (ParseScheduleError.BadCalendarData)obj;
-                                    if (string.Equals(((ParseScheduleError.BadCalendarData)parseScheduleError)._calendarName, ((ParseScheduleError.BadCalendarData)parseScheduleError2)._calendarName))
+                                    ParseScheduleError.BadCalendarData badCalendarData = (ParseScheduleError.BadCalendarData)this;
+                                    ParseScheduleError.BadCalendarData badCalendarData2 = (ParseScheduleError.BadCalendarData)obj;
+                                    if (string.Equals(badCalendarData._calendarName, badCalendarData2._calendarName))
                                     {
-                                        return HashCompare.GenericEqualityERIntrinsic<Exception>(((ParseScheduleError.BadCalendarData)parseScheduleError).item2, ((ParseScheduleError.BadCalendarData)parseScheduleError2).item2);
+                                        return HashCompare.GenericEqualityERIntrinsic<Exception>(badCalendarData.item2, badCalendarData2.item2);
                                     }
                                     return false;
                                 }
                                 else if (this is ParseScheduleError.Unknown)
                                 {
-                                    ParseScheduleError unknown = (ParseScheduleError.Unknown)this;
-                                    ParseScheduleError unknown2 = (ParseScheduleError.Unknown)obj;
-                                    return HashCompare.GenericEqualityERIntrinsic<Exception>(((ParseScheduleError.Unknown)unknown).item, ((ParseScheduleError.Unknown)unknown2).item);
+                                    ParseScheduleError.Unknown unknown = (ParseScheduleError.Unknown)this;
+                                    ParseScheduleError.Unknown unknown2 = (ParseScheduleError.Unknown)obj;
+                                    return HashCompare.GenericEqualityERIntrinsic<Exception>(unknown.item, unknown2.item);
                                 }
                             }
-                            ParseScheduleError parseScheduleError3 = (ParseScheduleError.FileNotFound)this;
-                            ParseScheduleError parseScheduleError4 = (ParseScheduleError.FileNotFound)obj;
-                            return HashCompare.GenericEqualityERIntrinsic<FileNotFoundException>(((ParseScheduleError.FileNotFound)parseScheduleError3).item, ((ParseScheduleError.FileNotFound)parseScheduleError4).item);
+                            ParseScheduleError.FileNotFound fileNotFound = (ParseScheduleError.FileNotFound)this;
+                            ParseScheduleError.FileNotFound fileNotFound2 = (ParseScheduleError.FileNotFound)obj;
+                            return HashCompare.GenericEqualityERIntrinsic<FileNotFoundException>(fileNotFound.item, fileNotFound2.item);
                         }
                         return false;
                     }
@@ -2138,9 +2111,7 @@ namespace Primavera
                         }
                         else
                         {
-                            ParseScheduleError parseScheduleError = this.Data0;
-                            ParseScheduleError parseScheduleError2 = ((ParseScheduleErrorException)ex).Data0;
-                            result = parseScheduleError.Equals(parseScheduleError2, comp);
+                            result = this.Data0.Equals(((ParseScheduleErrorException)ex).Data0, comp);
                         }
                     }
                     else
@@ -2485,8 +2456,7 @@ namespace Primavera
         {
             // Exception days are stored as day counts from this base. For example, a count of 2
             // gives 1900-01-01.
-            DateTime value = DateTime.ParseExact("1899-12-30", "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None);
-            XerParser.exceptionDayBase = value;
+            XerParser.exceptionDayBase = DateTime.ParseExact("1899-12-30", "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None);
         }
 
         [CompilationMapping(SourceConstructFlags.Value)]
@@ -2529,13 +2499,11 @@ namespace Primavera
                 ParseProjectInfosErrorException ex2 = obj as ParseProjectInfosErrorException;
                 if (ex2 != null)
                 {
-                    XerParser.ParseProjectInfosError parseProjectInfosError = ((ParseProjectInfosErrorException)ex).Data0;
-                    result = FSharpResult<ProjectInfo[], ParseProjectInfosError>.NewError(parseProjectInfosError);
+                    result = FSharpResult<ProjectInfo[], ParseProjectInfosError>.NewError(ex2.Data0);
                 }
                 else
                 {
-                    Exception exn = ex;
-                    result = FSharpResult<ProjectInfo[], ParseProjectInfosError>.NewError(XerParser.ParseProjectInfosError.NewUnknown(exn));
+                    result = FSharpResult<ProjectInfo[], ParseProjectInfosError>.NewError(XerParser.ParseProjectInfosError.NewUnknown(ex));
                 }
             }
             return result;
@@ -2566,13 +2534,11 @@ namespace Primavera
                 ParseScheduleErrorException ex2 = obj as ParseScheduleErrorException;
                 if (ex2 != null)
                 {
-                    XerParser.ParseScheduleError parseScheduleError = ((ParseScheduleErrorException)ex).Data0;
-                    result = FSharpResult<Output, ParseScheduleError>.NewError(parseScheduleError);
+                    result = FSharpResult<Output, ParseScheduleError>.NewError(ex2.Data0);
                 }
                 else
                 {
-                    Exception exn = ex;
-                    result = FSharpResult<Output, ParseScheduleError>.NewError(XerParser.ParseScheduleError.NewUnknown(exn));
+                    result = FSharpResult<Output, ParseScheduleError>.NewError(XerParser.ParseScheduleError.NewUnknown(ex));
                 }
             }
             return result;

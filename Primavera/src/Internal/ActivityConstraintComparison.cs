@@ -44,29 +44,29 @@ namespace Primavera.Internal
         /// Same ordering as CompareTo, except that the supplied comparer is passed down to the
         /// EarlyDate and LateDate items.
         /// </summary>
-        internal static int CompareToWithComparer(IComparer comp, ActivityConstraint @this, ActivityConstraint objTemp, Unit unitVar)
+        internal static int CompareToWithComparer(IComparer comp, ActivityConstraint @this, ActivityConstraint obj, Unit unitVar)
         {
             int thisTag = @this._tag;
-            int objTag = objTemp._tag;
+            int objTag = obj._tag;
             if (thisTag != objTag)
                 return thisTag - objTag;
 
             switch (@this)
             {
                 case ActivityConstraint.StartOn startOn:
-                    return DateTime.Compare(startOn.item, ((ActivityConstraint.StartOn) objTemp).item);
+                    return DateTime.Compare(startOn.item, ((ActivityConstraint.StartOn) obj).item);
                 case ActivityConstraint.FinishOn finishOn:
-                    return DateTime.Compare(finishOn.item, ((ActivityConstraint.FinishOn) objTemp).item);
+                    return DateTime.Compare(finishOn.item, ((ActivityConstraint.FinishOn) obj).item);
                 case ActivityConstraint.MandatoryStart mandatoryStart:
-                    return DateTime.Compare(mandatoryStart.item, ((ActivityConstraint.MandatoryStart) objTemp).item);
+                    return DateTime.Compare(mandatoryStart.item, ((ActivityConstraint.MandatoryStart) obj).item);
                 case ActivityConstraint.MandatoryFinish mandatoryFinish:
-                    return DateTime.Compare(mandatoryFinish.item, ((ActivityConstraint.MandatoryFinish) objTemp).item);
+                    return DateTime.Compare(mandatoryFinish.item, ((ActivityConstraint.MandatoryFinish) obj).item);
                 case ActivityConstraint.EarlyDate earlyDate:
                     return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic(
-                        comp, earlyDate.item, ((ActivityConstraint.EarlyDate) objTemp).item);
+                        comp, earlyDate.item, ((ActivityConstraint.EarlyDate) obj).item);
                 case ActivityConstraint.LateDate lateDate:
                     return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic(
-                        comp, lateDate.item, ((ActivityConstraint.LateDate) objTemp).item);
+                        comp, lateDate.item, ((ActivityConstraint.LateDate) obj).item);
                 default:
                     return 0;
             }
