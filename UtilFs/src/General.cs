@@ -19,11 +19,9 @@ namespace UtilFs
         /// </summary>
         public static FSharpValueOption<TValue> TryGetValue<TKey, TValue>(IDictionary<TKey, TValue> @this, TKey key)
         {
-            var tmp = default(TValue);
-
-            if (@this.TryGetValue(key, out tmp))
+            if (@this.TryGetValue(key, out TValue value))
             {
-                return FSharpValueOption<TValue>.NewValueSome(tmp);
+                return FSharpValueOption<TValue>.NewValueSome(value);
             }
 
             return FSharpValueOption<TValue>.ValueNone;
@@ -36,14 +34,14 @@ namespace UtilFs
         /// false.
         /// </summary>
         public static FSharpFunc<T, FSharpFunc<T, bool>> isSameObject<T>() where T : class
-        => FSharpFunc<T, FSharpFunc<T, bool>>.FromConverter(_arg1 =>
-            FSharpFunc<T, bool>.FromConverter(_arg2 => object.ReferenceEquals(_arg1, _arg2)));
+        => FSharpFunc<T, FSharpFunc<T, bool>>.FromConverter(x =>
+            FSharpFunc<T, bool>.FromConverter(y => object.ReferenceEquals(x, y)));
 
-        public static T valfst<T, TItem2>(ValueTuple<T, TItem2> _arg1) => 
-        _arg1.Item1;
+        public static T valfst<T, TItem2>(ValueTuple<T, TItem2> tuple) => 
+        tuple.Item1;
 
-        public static TItem2 valsnd<T, TItem2>(ValueTuple<T, TItem2> _arg1) => 
-         _arg1.Item2;
+        public static TItem2 valsnd<T, TItem2>(ValueTuple<T, TItem2> tuple) => 
+         tuple.Item2;
 
         /// <summary>
         /// Adapts any (success, value) parser into one returning an option, dropping the value when
@@ -51,8 +49,8 @@ namespace UtilFs
         /// </summary>
         public static FSharpFunc<string, FSharpOption<T>> tryParseWith<T>(FSharpFunc<string, Tuple<bool, T>> tryParseFunc) => 
             FSharpFunc<string, FSharpOption<T>>.FromConverter((string x) => {
-            Tuple<bool, T> Item = tryParseFunc.Invoke(x);
-            return General.ofTryResult(Item.Item1, Item.Item2);
+            Tuple<bool, T> result = tryParseFunc.Invoke(x);
+            return General.ofTryResult(result.Item1, result.Item2);
         });
 
         public static FSharpOption<T> ofTryResult<T>(bool success, T value) => success ? FSharpOption<T>.Some(value) : null;

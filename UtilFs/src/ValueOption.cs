@@ -11,15 +11,15 @@ namespace UtilFs
         /// <summary>
         /// ValueNone becomes null, which is how FSharpOption represents None.
         /// </summary>
-        public static FSharpOption<T> toOption<T>(FSharpValueOption<T> _arg1) => _arg1.IsNone ? null : FSharpOption<T>.Some(_arg1.Value);
+        public static FSharpOption<T> toOption<T>(FSharpValueOption<T> vopt) => vopt.IsNone ? null : FSharpOption<T>.Some(vopt.Value);
 
-        public static T getOrElse<T>(T d, FSharpValueOption<T> _arg1) => _arg1.IsNone ? d : _arg1.Value;
+        public static T getOrElse<T>(T d, FSharpValueOption<T> vopt) => vopt.IsNone ? d : vopt.Value;
 
         /// <summary>
         /// The fallback function runs only when the value is absent, so its cost or side effects
         /// are skipped otherwise.
         /// </summary>
-        public static T getOrElseLazy<T>(FSharpFunc<Unit, T> d, FSharpValueOption<T> _arg1) => _arg1.IsNone ? d.Invoke(null) : _arg1.Value;
+        public static T getOrElseLazy<T>(FSharpFunc<Unit, T> d, FSharpValueOption<T> vopt) => vopt.IsNone ? d.Invoke(null) : vopt.Value;
 
         public static FSharpValueOption<T> orElse<T>(FSharpValueOption<T> b, FSharpValueOption<T> c) => c.IsNone ? b : c;
 
