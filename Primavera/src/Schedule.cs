@@ -219,44 +219,44 @@ namespace Primavera
     public sealed class TimeConversionFactors : IEquatable<TimeConversionFactors>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal double cz;
+        internal double hoursPerDay;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal double da;
+        internal double hoursPerWeek;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal double db;
+        internal double hoursPerMonth;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal double dc;
+        internal double hoursPerYear;
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public double HoursPerDay => this.cz;
+        public double HoursPerDay => this.hoursPerDay;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public double HoursPerWeek => this.da;
+        public double HoursPerWeek => this.hoursPerWeek;
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
-        public double HoursPerMonth => this.db;
+        public double HoursPerMonth => this.hoursPerMonth;
 
         [CompilationMapping(SourceConstructFlags.Field, 3)]
-        public double HoursPerYear => this.dc;
+        public double HoursPerYear => this.hoursPerYear;
 
         public TimeConversionFactors(double hoursPerDay, double hoursPerWeek, double hoursPerMonth, double hoursPerYear)
         {
-            this.cz = hoursPerDay;
-            this.da = hoursPerWeek;
-            this.db = hoursPerMonth;
-            this.dc = hoursPerYear;
+            this.hoursPerDay = hoursPerDay;
+            this.hoursPerWeek = hoursPerWeek;
+            this.hoursPerMonth = hoursPerMonth;
+            this.hoursPerYear = hoursPerYear;
         }
 
         public override int GetHashCode()
         {
             int num = 0;
-            num = -1640531527 + (this.dc.GetHashCode() + ((num << 6) + (num >> 2)));
-            num = -1640531527 + (this.db.GetHashCode() + ((num << 6) + (num >> 2)));
-            num = -1640531527 + (this.da.GetHashCode() + ((num << 6) + (num >> 2)));
-            num = -1640531527 + (this.cz.GetHashCode() + ((num << 6) + (num >> 2)));
+            num = -1640531527 + (this.hoursPerYear.GetHashCode() + ((num << 6) + (num >> 2)));
+            num = -1640531527 + (this.hoursPerMonth.GetHashCode() + ((num << 6) + (num >> 2)));
+            num = -1640531527 + (this.hoursPerWeek.GetHashCode() + ((num << 6) + (num >> 2)));
+            num = -1640531527 + (this.hoursPerDay.GetHashCode() + ((num << 6) + (num >> 2)));
             return num;
         }
 

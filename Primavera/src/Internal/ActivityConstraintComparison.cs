@@ -185,10 +185,10 @@ namespace Primavera.Internal
         /// </summary>
         internal static bool TimeConversionFactorsEquals(TimeConversionFactors @this, TimeConversionFactors obj, Unit unitVar)
         {
-            return EqualsOrBothNaN(@this.cz, obj.cz)
-                   && EqualsOrBothNaN(@this.da, obj.da)
-                   && EqualsOrBothNaN(@this.db, obj.db)
-                   && EqualsOrBothNaN(@this.dc, obj.dc);
+            return EqualsOrBothNaN(@this.hoursPerDay, obj.hoursPerDay)
+                   && EqualsOrBothNaN(@this.hoursPerWeek, obj.hoursPerWeek)
+                   && EqualsOrBothNaN(@this.hoursPerMonth, obj.hoursPerMonth)
+                   && EqualsOrBothNaN(@this.hoursPerYear, obj.hoursPerYear);
         }
 
         /// <summary>
