@@ -1739,10 +1739,9 @@ namespace Primavera
                 if (this != null)
                 {
                     int num = 0;
-                    ParseScheduleError parseScheduleError = this;
-                    if (!(parseScheduleError is ParseScheduleError.FileNotFound))
+                    if (!(this is ParseScheduleError.FileNotFound))
                     {
-                        if (parseScheduleError is ParseScheduleError.BadCalendarData)
+                        if (this is ParseScheduleError.BadCalendarData)
                         {
                             ParseScheduleError.BadCalendarData badCalendarData = (ParseScheduleError.BadCalendarData)this;
                             num = 1;
@@ -1753,7 +1752,7 @@ namespace Primavera
                             num = -1640531527 + (num2 + ((num << 6) + (num >> 2)));
                             return num;
                         }
-                        if (parseScheduleError is ParseScheduleError.Unknown)
+                        if (this is ParseScheduleError.Unknown)
                         {
                             ParseScheduleError.Unknown unknown = (ParseScheduleError.Unknown)this;
                             num = 2;
